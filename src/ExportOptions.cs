@@ -15,6 +15,7 @@ namespace MSGtoNSFConverter {
     using Aspose.Email.Outlook.Pst;
     using System.Xml.Linq;
     using Aspose.Email;
+    using LumiSoft.Net.Mime;
 
     /// <summary>
     /// Form that imports the checked folders of saved .msg files into a new Notes database. The
