@@ -122,6 +122,10 @@ namespace MSGtoNSFConverter {
             try {
                 ConversionCount = 0;
                 if((convertMode != "") && (convertbutton.Text == "Convert")) {
+                    if(string.IsNullOrEmpty(destinationpath)) {
+                        MessageBox.Show("Please select a destination folder.", "Alert", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        return;
+                    }
                     // When SoftwareAs is not "MSG", the user is warned to close Notes first,
                     // because the import opens the local Notes session itself.
                     if(SoftwareAs != "MSG") {
@@ -152,7 +156,7 @@ namespace MSGtoNSFConverter {
         /// <summary>
         /// Worker body. It creates the target database from a found address book, then walks each
         /// checked folder, turns every .msg file into a Memo document and files it under the
-        /// folder's relative path. Any exception ends the run without a message.
+        /// folder's relative path. Any exception ends the run with an alert showing its message.
         /// </summary>
         public void LoadData(object sender, System.ComponentModel.DoWorkEventArgs doWorkEventArgs) {
 
@@ -179,7 +183,7 @@ namespace MSGtoNSFConverter {
 
                 // The database opened here only serves as the template for CreateFromTemplate
                 // below. The candidate paths are tried in order, and a later one is tried only
-                // when every earlier one threw. If none opens, testdb stays null after the alert.
+                // when every earlier one threw. If none opens, the run ends with an alert.
                 try {
                     testdb = directory.OpenDatabase("names.nsf", true);
                 }
@@ -219,9 +223,7 @@ namespace MSGtoNSFConverter {
                                                     testdb = directory.OpenDatabase(@"Data\Domino\Data\names.nsf", true);
                                                 }
                                                 catch {
-                                                    MessageBox.Show("Please make sure that the Lotus Notes application is configured properly.", "Alert",
-
-                      MessageBoxButtons.OK, MessageBoxIcon.Error);
+                                                    throw new Exception("Please make sure that the Lotus Notes application is configured properly.");
                                                 }
                                             }
                                         }
@@ -241,6 +243,7 @@ namespace MSGtoNSFConverter {
                 database = testdb.CreateFromTemplate("", destinationDatabase, true, 0);
                 database.Title = "MSG Export";
                 database.GrantAccess("Anonymous", ACLLEVEL.ACLLEVEL_READER);
+                string failed = "";
                 // Only checked tree nodes are imported. A node's FullPath is used directly as a
                 // file system directory path.
                 foreach(clsFolderList fol in FolderList) {
@@ -270,10 +273,14 @@ namespace MSGtoNSFConverter {
 
                                 int counti = 0;
                                 foreach(FileInfo fInfo in dinfo.GetFiles()) {
+                                    // Cancel, or closing the form, ends the run before the next file.
+                                    if(ConversionCount == 1) {
+                                        return;
+                                    }
                                     string fext = fInfo.Extension;
-                                    // The extension match is case sensitive, so files ending in
-                                    // .MSG are skipped.
-                                    if(fext == ".msg") {
+                                    // The extension match ignores case, so files ending in .MSG
+                                    // are imported too.
+                                    if(fext.ToLower() == ".msg") {
                                         counti += 1;
 
                                         // Limited edition rule: once SoftwareAs is not "MSG", the
@@ -288,7 +295,8 @@ namespace MSGtoNSFConverter {
                                                 System.DateTime time;
                                                 // Each message is imported on its own. A failure
                                                 // anywhere in this block drops that message only,
-                                                // and the loop moves on to the next file.
+                                                // lists it in failed, and the loop moves on to the
+                                                // next file.
                                                 Aspose.Email.Outlook.MapiMessage msg = Aspose.Email.Outlook.MapiMessage.FromFile(fInfo.FullName);
                                                 string subject = msg.Subject;
 
@@ -462,7 +470,7 @@ namespace MSGtoNSFConverter {
                                                 
                                             }
                                             catch(Exception ex) {
-
+                                                failed += fInfo.FullName + "\r\n";
                                             }
 
                                         }
@@ -473,15 +481,18 @@ namespace MSGtoNSFConverter {
 
                         }
                         catch(Exception ex) {
+                            failed += fol.TreeNode.FullPath + "\r\n";
                         }
                     }
                 }
 
-
+                if(failed != "") {
+                    throw new Exception("These files could not be imported:\r\n" + failed);
+                }
            
 
-                // The completion message is shown for any run that reaches this point, whatever
-                // number of messages were skipped by the per-message catches.
+                // The completion message is shown only when every checked folder and message was
+                // imported.
                 if(convertbutton.InvokeRequired) {
                     convertbutton.Invoke(new MethodInvoker(delegate() { convertbutton.Enabled = true;
                     MessageBox.Show("Operation done successfully", "Message"); ; }));
@@ -496,6 +507,14 @@ namespace MSGtoNSFConverter {
                 
             }
             catch(Exception ex) {
+                if(convertbutton.InvokeRequired) {
+                    convertbutton.Invoke(new MethodInvoker(delegate() { convertbutton.Enabled = true;
+                    MessageBox.Show(ex.Message, "Alert", MessageBoxButtons.OK, MessageBoxIcon.Error); }));
+                }
+                else {
+                    convertbutton.Enabled = true;
+                    MessageBox.Show(ex.Message, "Alert", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                }
             }
         }
        
@@ -669,12 +688,12 @@ namespace MSGtoNSFConverter {
             StreamReader reader = new StreamReader(path, System.Text.Encoding.UTF8, true);
             string text = "";
             char character;
-            do {
+            while(!reader.EndOfStream) {
                 character = (char)reader.Read();
                 if(System.Convert.ToInt32(character) != 0) {
                     text = text + character;
                 }
-            } while(!reader.EndOfStream);
+            }
             reader.Close();
             reader.Dispose();
             return text;
@@ -937,7 +956,7 @@ namespace MSGtoNSFConverter {
                     msgEntity.To = new AddressList();
 
 
-                    sendto.Trim();
+                    sendto = sendto.Trim();
                     if(sendto != "") {
                         try {
                             string[] tos = System.Text.RegularExpressions.Regex.Split(sendto, ";");
@@ -1021,7 +1040,7 @@ namespace MSGtoNSFConverter {
                         try {
                             msgEntity.Cc = new AddressList();
 
-                            sendcc.Trim();
+                            sendcc = sendcc.Trim();
                             string[] cc = System.Text.RegularExpressions.Regex.Split(sendcc, ";");
                             foreach(var ccaddress in cc) {
                                 if(ccaddress != "") {
@@ -1058,7 +1077,7 @@ namespace MSGtoNSFConverter {
                     if(sendbcc != "") {
                         try {
                             msgEntity.Bcc = new AddressList();
-                            sendbcc.Trim();
+                            sendbcc = sendbcc.Trim();
                             string[] bcc = System.Text.RegularExpressions.Regex.Split(sendbcc, ";");
                             foreach(var bccaddress in bcc) {
 
@@ -1228,7 +1247,7 @@ namespace MSGtoNSFConverter {
         private void cancelbtn_Click(object o, EventArgs eventargs) {
             DialogResult result = MessageBox.Show("Do you want to cancel the conversion?", "Confirm cancel", MessageBoxButtons.YesNo);
             if(result == DialogResult.Yes) {
-                // ConversionCount is set to 1 here. LoadData does not read it.
+                // ConversionCount is set to 1 here, which stops LoadData before its next file.
                 ConversionCount = 1;
                 try {
                     // Suspend only runs when t is set and running. The catch also covers t being
@@ -1245,6 +1264,7 @@ namespace MSGtoNSFConverter {
         }
 
         private void ExportOptions_FormClosing(object sender, FormClosingEventArgs e) {
+            ConversionCount = 1;
             try {
                 if(t.ThreadState.ToString() == System.Threading.ThreadState.Running.ToString() && t != null) {
                     t.Suspend();

@@ -67,7 +67,7 @@ namespace MSGtoNSFConverter.Tests {
         }
 
         [Fact]
-        public void StopsEachFolderAt30AndSkipsWhatIsNoMessage() {
+        public void StopsEachFolderAt30AndAlertsOnWhatIsNoMessage() {
             string root = TestForm.NewFolder();
             for(int i = 1; i <= 31; i++) {
                 WriteMessage(Path.Combine(root, "message" + i + ".msg"), "Message " + i);
@@ -80,26 +80,53 @@ namespace MSGtoNSFConverter.Tests {
             string destination = TestForm.NewFolder();
             File.WriteAllText(Path.Combine(destination, "MSGExport.nsf"), "an earlier export");
 
-            Assert.Equal("Message", TestForm.Import(root, destination, TestForm.AddressBook()).Last());
+            // broken.msg can't be read, so the run ends with an alert instead of the success message.
+            Assert.Equal("Alert", TestForm.Import(root, destination, TestForm.AddressBook()).Last());
 
             // The earlier export stays, and the run writes a new file beside it.
             Assert.Equal("an earlier export", File.ReadAllText(Path.Combine(destination, "MSGExport.nsf")));
             string database = Directory.GetFiles(destination).Single(file => Path.GetFileName(file) != "MSGExport.nsf");
             Assert.Matches(@"MSGExport\w+\.nsf$", database);
-            Assert.Equal(31, Documents(database));
+            Assert.Equal(32, Documents(database));
             string text = File.ReadAllText(database);
             Assert.Contains("Subject: Good message", text);
-            Assert.DoesNotContain("extension", text);
+            Assert.Contains("Subject: Upper case extension", text);
+            Assert.DoesNotContain("Text extension", text);
         }
 
         [Fact]
-        public void WithoutAnAddressBookAlertsAndCreatesNoDatabase() {
+        public void WithoutAnAddressBookOrADestinationAlertsAndCreatesNoDatabase() {
             string root = TestForm.NewFolder();
             WriteMessage(Path.Combine(root, "message.msg"), "Message");
             string destination = TestForm.NewFolder();
 
             Assert.Equal(new[] { "", "Alert" }, TestForm.Import(root, destination, TestForm.NewFolder()));
             Assert.Empty(Directory.GetFiles(destination));
+            // With no destination chosen, Convert alerts before the run starts.
+            Assert.Equal(new[] { "Alert" }, TestForm.Import(root, null, TestForm.AddressBook()));
+        }
+
+        [Fact]
+        public void CancelDuringAnImportStopsIt() {
+            string root = TestForm.NewFolder();
+            for(int i = 1; i <= 3; i++) {
+                WriteMessage(Path.Combine(root, "message" + i + ".msg"), "Message " + i);
+            }
+            string destination = TestForm.NewFolder();
+            ExportOptions form = TestForm.Open(root, destination, TestForm.AddressBook());
+            Button cancel = (Button)TestForm.Find(form, "cancelbtn");
+            // The status shows each saved message; Cancel is pressed while it shows the first.
+            TestForm.Find(form, "lblstatus").TextChanged += delegate {
+                if(!form.IsDisposed) {
+                    cancel.PerformClick();
+                }
+            };
+
+            TestForm.Run(form, ((Button)TestForm.Find(form, "convertbutton")).PerformClick, caption => caption == "Confirm cancel" ? DialogResult.Yes : DialogResult.OK, "Confirm cancel");
+            // Time for the worker to import the other two, were it not stopped.
+            System.Threading.Thread.Sleep(1000);
+
+            Assert.Equal(1, Documents(Path.Combine(destination, "MSGExport.nsf")));
         }
 
         [Fact]

@@ -64,14 +64,21 @@ namespace MSGtoNSFConverter.Tests {
         /// <summary>
         /// Opens the form on root as the program does, sets the destination that Browse would
         /// set, clicks Convert and closes every message box with OK, until the run ends with its
-        /// success message or the address book alert.
+        /// success message or an alert. Convert must then be enabled again.
         /// </summary>
         public static List<string> Import(string root, string destination, string notesData) {
+            ExportOptions form = Open(root, destination, notesData);
+            Button convert = (Button)Find(form, "convertbutton");
+            List<string> captions = Run(form, convert.PerformClick, caption => DialogResult.OK, "Message", "Alert");
+            Assert.True(convert.Enabled);
+            return captions;
+        }
+
+        public static ExportOptions Open(string root, string destination, string notesData) {
             Environment.SetEnvironmentVariable("NOTES_DATA", notesData);
             ExportOptions form = Program.CreateForm(root);
             typeof(ExportOptions).GetField("destinationpath", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, destination);
-            Button convert = (Button)Find(form, "convertbutton");
-            return Run(form, convert.PerformClick, caption => DialogResult.OK, "Message", "Alert");
+            return form;
         }
     }
 }
