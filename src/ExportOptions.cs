@@ -45,11 +45,11 @@ namespace MSGtoNSFConverter {
         private IContainer components;
         private TextBox txtdestination;
         private GroupBox groupBox3;
-        private LinkLabel lbl4k;
+        private LinkLabel lbldestination;
         private Button cmbBrowse;
         private Button convertbutton;
         private Button cancelbtn;
-        private LinkLabel lbllincence;
+        private LinkLabel lblstatustitle;
         private ProgressBar progressBar1;
         private Label lblstatus;
         private FolderBrowserDialog folderBrowserDialog1;
@@ -1222,11 +1222,11 @@ namespace MSGtoNSFConverter {
             return null;
         }
         private void cmbBrowse_Click(object o, EventArgs eventargs) {
-            FolderBrowserDialog fChoresFolder = new FolderBrowserDialog();
-            DialogResult result = fChoresFolder.ShowDialog();
+            FolderBrowserDialog destinationDialog = new FolderBrowserDialog();
+            DialogResult result = destinationDialog.ShowDialog();
             if(result == DialogResult.OK) {
                 
-                    destinationpath = fChoresFolder.SelectedPath;
+                    destinationpath = destinationDialog.SelectedPath;
                     txtdestination.Text = destinationpath;
                     
             }
@@ -1287,10 +1287,10 @@ namespace MSGtoNSFConverter {
             this.txtdestination = new System.Windows.Forms.TextBox();
             this.groupBox3 = new System.Windows.Forms.GroupBox();
             this.cmbBrowse = new System.Windows.Forms.Button();
-            this.lbl4k = new System.Windows.Forms.LinkLabel();
+            this.lbldestination = new System.Windows.Forms.LinkLabel();
             this.convertbutton = new System.Windows.Forms.Button();
             this.cancelbtn = new System.Windows.Forms.Button();
-            this.lbllincence = new System.Windows.Forms.LinkLabel();
+            this.lblstatustitle = new System.Windows.Forms.LinkLabel();
             this.progressBar1 = new System.Windows.Forms.ProgressBar();
             this.lblstatus = new System.Windows.Forms.Label();
             this.folderBrowserDialog1 = new System.Windows.Forms.FolderBrowserDialog();
@@ -1328,17 +1328,17 @@ namespace MSGtoNSFConverter {
             this.cmbBrowse.UseVisualStyleBackColor = true;
             this.cmbBrowse.Click += new System.EventHandler(this.cmbBrowse_Click);
             // 
-            // lbl4k
+            // lbldestination
             // 
-            this.lbl4k.AutoSize = true;
-            this.lbl4k.BackColor = System.Drawing.Color.Transparent;
-            this.lbl4k.LinkBehavior = System.Windows.Forms.LinkBehavior.NeverUnderline;
-            this.lbl4k.Location = new System.Drawing.Point(13, 28);
-            this.lbl4k.Name = "lbl4k";
-            this.lbl4k.Size = new System.Drawing.Size(91, 13);
-            this.lbl4k.TabIndex = 13;
-            this.lbl4k.TabStop = true;
-            this.lbl4k.Text = "Select destination";
+            this.lbldestination.AutoSize = true;
+            this.lbldestination.BackColor = System.Drawing.Color.Transparent;
+            this.lbldestination.LinkBehavior = System.Windows.Forms.LinkBehavior.NeverUnderline;
+            this.lbldestination.Location = new System.Drawing.Point(13, 28);
+            this.lbldestination.Name = "lbldestination";
+            this.lbldestination.Size = new System.Drawing.Size(91, 13);
+            this.lbldestination.TabIndex = 13;
+            this.lbldestination.TabStop = true;
+            this.lbldestination.Text = "Select destination";
             // 
             // convertbutton
             // 
@@ -1360,17 +1360,17 @@ namespace MSGtoNSFConverter {
             this.cancelbtn.UseVisualStyleBackColor = true;
             this.cancelbtn.Click += new System.EventHandler(this.cancelbtn_Click);
             // 
-            // lbllincence
+            // lblstatustitle
             // 
-            this.lbllincence.AutoSize = true;
-            this.lbllincence.BackColor = System.Drawing.Color.Transparent;
-            this.lbllincence.LinkBehavior = System.Windows.Forms.LinkBehavior.NeverUnderline;
-            this.lbllincence.Location = new System.Drawing.Point(13, 105);
-            this.lbllincence.Name = "lbllincence";
-            this.lbllincence.Size = new System.Drawing.Size(40, 13);
-            this.lbllincence.TabIndex = 16;
-            this.lbllincence.TabStop = true;
-            this.lbllincence.Text = "Status";
+            this.lblstatustitle.AutoSize = true;
+            this.lblstatustitle.BackColor = System.Drawing.Color.Transparent;
+            this.lblstatustitle.LinkBehavior = System.Windows.Forms.LinkBehavior.NeverUnderline;
+            this.lblstatustitle.Location = new System.Drawing.Point(13, 105);
+            this.lblstatustitle.Name = "lblstatustitle";
+            this.lblstatustitle.Size = new System.Drawing.Size(40, 13);
+            this.lblstatustitle.TabIndex = 16;
+            this.lblstatustitle.TabStop = true;
+            this.lblstatustitle.Text = "Status";
             // 
             // progressBar1
             // 
@@ -1410,10 +1410,10 @@ namespace MSGtoNSFConverter {
             this.Controls.Add(this.lblstatus1);
             this.Controls.Add(this.lblstatus);
             this.Controls.Add(this.progressBar1);
-            this.Controls.Add(this.lbllincence);
+            this.Controls.Add(this.lblstatustitle);
             this.Controls.Add(this.cancelbtn);
             this.Controls.Add(this.convertbutton);
-            this.Controls.Add(this.lbl4k);
+            this.Controls.Add(this.lbldestination);
             this.Controls.Add(this.groupBox3);
             this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
             this.MaximizeBox = false;
