@@ -264,11 +264,11 @@ namespace MSGtoNSFConverter {
                             int countfile = dinfo.GetFiles().Count();
                             if(countfile > 0) {
                                 if(lblstatus1.InvokeRequired) {
-                                    lblstatus1.Invoke(new MethodInvoker(delegate() { progressBar1.Maximum = countfile; lblstatus1.Text = "loading... (" + fol.TreeNode.FullPath.ToString() + ")"; }));
+                                    lblstatus1.Invoke(new MethodInvoker(delegate() { progressBar1.Maximum = countfile; lblstatus1.Text = "loading... (" + fol.TreeNode.FullPath + ")"; }));
                                 }
                                 else {
                                     progressBar1.Maximum = countfile;
-                                    lblstatus1.Text = "loading... (" + fol.TreeNode.FullPath.ToString() + ")";
+                                    lblstatus1.Text = "loading... (" + fol.TreeNode.FullPath + ")";
                                 }
 
                                 int counti = 0;
@@ -348,17 +348,17 @@ namespace MSGtoNSFConverter {
                                                 // empty, which takes the plain-text path below.
                                                 try {
                                                     if(msg.BodyHtml != null) {
-                                                        content = (msg.BodyHtml);
+                                                        content = msg.BodyHtml;
                                                         contenttype = "htmlbody";
 
                                                     }
                                                     else if(msg.BodyRtf != null) {
-                                                        content = (msg.BodyRtf);
+                                                        content = msg.BodyRtf;
                                                         content = convertformat(content);
                                                         contenttype = "htmlbody";
                                                     }
                                                     else {
-                                                        content = (msg.Body);
+                                                        content = msg.Body;
                                                         contenttype = "Plaintext";
 
                                                     }
@@ -427,7 +427,7 @@ namespace MSGtoNSFConverter {
                                                     NotesRichTextItem rtitem = doc.CreateRichTextItem("Attachment");
                                                     if(msg.Attachments[j].FileName != null) {
                                                       
-                                                        string filename = msg.Attachments[j].FileName.ToString();
+                                                        string filename = msg.Attachments[j].FileName;
                                                         // Colons are removed and only the part after the
                                                         // last slash or backslash is kept. For example,
                                                         // C:\dir\a.txt becomes a.txt.
@@ -495,7 +495,7 @@ namespace MSGtoNSFConverter {
                 // imported.
                 if(convertbutton.InvokeRequired) {
                     convertbutton.Invoke(new MethodInvoker(delegate() { convertbutton.Enabled = true;
-                    MessageBox.Show("Operation done successfully", "Message"); ; }));
+                    MessageBox.Show("Operation done successfully", "Message"); }));
                 }
                 else {
                     convertbutton.Enabled = true;
@@ -526,8 +526,7 @@ namespace MSGtoNSFConverter {
         /// </summary>
         private string convertformat(string content) {
             MarkupConverter.MarkupConverter1 converter = new MarkupConverter.MarkupConverter1();
-            var html = converter.ConvertRtfToHtml(content);
-            return html;
+            return converter.ConvertRtfToHtml(content);
              
         }
 
@@ -653,7 +652,6 @@ namespace MSGtoNSFConverter {
                 }
                 // The date always comes from the main entity, whichever child entity supplied the
                 // addresses.
-                DateTime date = tempmime.MainEntity.Date;
                 msg.DeliveryTime = tempmime.MainEntity.Date;
                 msg.ClientSubmitTime = tempmime.MainEntity.Date;
 
@@ -690,7 +688,7 @@ namespace MSGtoNSFConverter {
             char character;
             while(!reader.EndOfStream) {
                 character = (char)reader.Read();
-                if(System.Convert.ToInt32(character) != 0) {
+                if(character != 0) {
                     text = text + character;
                 }
             }
@@ -980,8 +978,7 @@ namespace MSGtoNSFConverter {
                                     else if(countTo > 1) {
                                         toaddresstext = tosplit[0];
                                         toaddressemail = tosplit[1];
-                                        string new1 = toaddressemail.Replace(">", "");
-                                        toaddressemail = new1;
+                                        toaddressemail = toaddressemail.Replace(">", "");
                                         if(toaddresstext == toaddressemail) {
                                             msgEntity.To.Add(new MailboxAddress(toaddresstext));
                                         }
@@ -1018,8 +1015,7 @@ namespace MSGtoNSFConverter {
                                         if(countfrom > 1) {
                                             fromaddresstext = fromsplit[0];
                                             fromaddressemail = fromsplit[1];
-                                            string new1 = fromaddressemail.Replace(">", "");
-                                            fromaddressemail = new1;
+                                            fromaddressemail = fromaddressemail.Replace(">", "");
                                         }
                                         if(fromaddresstext == fromaddressemail) {
                                             msgEntity.From.Add(new MailboxAddress(fromaddresstext));
@@ -1057,8 +1053,7 @@ namespace MSGtoNSFConverter {
                                         if(countcc > 1) {
                                             ccaddresstext = ccsplit[0];
                                             ccaddressemail = ccsplit[1];
-                                            string new1 = ccaddressemail.Replace(">", "");
-                                            ccaddressemail = new1;
+                                            ccaddressemail = ccaddressemail.Replace(">", "");
                                         }
                                         if(ccaddresstext == ccaddressemail) {
                                             msgEntity.Cc.Add(new MailboxAddress(ccaddresstext));
@@ -1094,8 +1089,7 @@ namespace MSGtoNSFConverter {
                                     else if(countbcc > 1) {
                                         bccaddresstext = bccsplit[0];
                                         bccaddressemail = bccsplit[1];
-                                        string new1 = bccaddressemail.Replace(">", "");
-                                        bccaddressemail = new1;
+                                        bccaddressemail = bccaddressemail.Replace(">", "");
                                         if(bccaddresstext == bccaddressemail) {
                                             msgEntity.Bcc.Add(new MailboxAddress(bccaddresstext));
                                         }
@@ -1240,7 +1234,6 @@ namespace MSGtoNSFConverter {
         {
             if(value == null)
                 return string.Empty;
-            value.GetType();
             return ((object[])value)[0].ToString();
         }
 
